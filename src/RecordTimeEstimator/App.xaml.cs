@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace RecordTimeEstimator {
+    public partial class App : Application {
+    }
+}
