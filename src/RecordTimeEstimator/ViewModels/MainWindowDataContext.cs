@@ -6,8 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using RecordTimeEstimator.Annotations;
-using RecordTimeEstimator.Models;
-using RecordTimeEstimator.Views;
 using System;
 
 namespace RecordTimeEstimator
