@@ -13,12 +13,12 @@ namespace RecordTimeEstimator {
         }
 
         public override bool Equals(object obj) {
-            VideoCompression format = obj as VideoCompression;
-            if (format == null) {
+            VideoCompression compression = obj as VideoCompression;
+            if (compression == null) {
                 return false;
             }
 
-            return Name.Equals(format.Name);
+            return Name.Equals(compression.Name);
         }
 
         public override int GetHashCode() {
