@@ -272,9 +272,9 @@ namespace RecordTimeEstimator
                     if (selectedCamera != null)
                     {
                         var selectedResolution = selectedCamera.Model.SelectedResolution;
-                        foreach (var analogCamera in IPCameras)
-                            if (analogCamera.Model.IsEnabled)
-                                analogCamera.Model.SelectedResolution = selectedResolution;
+                        foreach (var ipCamera in IPCameras)
+                            if (ipCamera.Model.IsEnabled)
+                                ipCamera.Model.SelectedResolution = selectedResolution;
                     }
                     EnabledSelectAllIPCResolution = false;
                 }
@@ -301,9 +301,9 @@ namespace RecordTimeEstimator
                     if (selectedCamera != null)
                     {
                         var selectedFrameRate = selectedCamera.Model.SelectedFrameRate;
-                        foreach (var analogCamera in IPCameras)
-                            if (analogCamera.Model.IsEnabled)
-                                analogCamera.Model.SelectedFrameRate = selectedFrameRate;
+                        foreach (var ipCamera in IPCameras)
+                            if (ipCamera.Model.IsEnabled)
+                                ipCamera.Model.SelectedFrameRate = selectedFrameRate;
                     }
                     EnabledSelectAllIPCFrameRate = false;
                 }
@@ -330,9 +330,9 @@ namespace RecordTimeEstimator
                     if (selectedCamera != null)
                     {
                         var selectedQuality = selectedCamera.Model.SelectedQuality;
-                        foreach (var analogCamera in IPCameras)
-                            if (analogCamera.Model.IsEnabled)
-                                analogCamera.Model.SelectedQuality = selectedQuality;
+                        foreach (var ipCamera in IPCameras)
+                            if (ipCamera.Model.IsEnabled)
+                                ipCamera.Model.SelectedQuality = selectedQuality;
                     }
                     EnabledSelectAllIPCQuality = false;
                 }
