@@ -659,12 +659,12 @@ namespace RecordTimeEstimator
                 return -1;
 
             var longCapacity = (long)SelectedCapacity * 1000 * 1000 * 1000;
-            var longMainStreamHours = mainStreamHours * 3600L;
-            var longMainStreamOccupied = kiloBitrateOfMainStream * longMainStreamHours;
-            var longSubstreamHours = ((longCapacity - longMainStreamOccupied) / kiloBitrateOfSubStream);
+            var mainStreamSeconds = mainStreamHours * 3600L;
+            var longMainStreamOccupied = kiloBitrateOfMainStream * mainStreamSeconds;
+            var subStreamSeconds = ((longCapacity - longMainStreamOccupied) / kiloBitrateOfSubStream);
 
-            var subStreamHours = (int)(longSubstreamHours / 3600);
-            if (longMainStreamOccupied > longCapacity || longMainStreamHours > longSubstreamHours)
+            var subStreamHours = (int)(subStreamSeconds / 3600);
+            if (longMainStreamOccupied > longCapacity || mainStreamSeconds > subStreamSeconds)
                 return -1;
             return subStreamHours;
         }
