@@ -19,15 +19,15 @@ namespace RecordTimeEstimator {
         public ObservableCollection<VideoResolution> ResolutionItems {
             get {
                 if (IsAnalog) {
-                    if (PlatformID == 3) {
+                    if (PlatformID == VideoPlatform.SD_300.PlatformId) {
                         return new ObservableCollection<VideoResolution> { VideoResolution.R_CIF, VideoResolution.R_2CIF, VideoResolution.R_D1, VideoResolution.R_WD1, VideoResolution.R_720P };
-                    } else if (PlatformID == 4 || PlatformID == 5) { // DS8600平台还支持1080N
+                    } else if (PlatformID == VideoPlatform.HD6_600.PlatformId || PlatformID == VideoPlatform.HD6_1200.PlatformId) { // DS8600平台还支持1080N
                         return new ObservableCollection<VideoResolution> { VideoResolution.R_CIF, VideoResolution.R_2CIF, VideoResolution.R_D1, VideoResolution.R_WD1, VideoResolution.R_720P, VideoResolution.R_N_1080P };
                     }else {
                         return new ObservableCollection<VideoResolution> { VideoResolution.R_CIF, VideoResolution.R_2CIF, VideoResolution.R_D1, VideoResolution.R_WD1, VideoResolution.R_720P, VideoResolution.R_1080P };
                     }
                 } else {
-                    if (PlatformID == 4 || PlatformID == 5) { // DS8600平台还支持1080N
+                    if (PlatformID == VideoPlatform.HD6_600.PlatformId || PlatformID == VideoPlatform.HD6_1200.PlatformId) { // DS8600平台还支持1080N
                         return new ObservableCollection<VideoResolution> { VideoResolution.R_N_1080P, VideoResolution.R_4M };
                     } else {
                         return new ObservableCollection<VideoResolution> { VideoResolution.R_1080P, VideoResolution.R_4M };
